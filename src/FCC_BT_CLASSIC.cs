@@ -6,8 +6,6 @@ using System.Windows;
 using Microsoft.Office.Interop.Excel;
 using Word = Microsoft.Office.Interop.Word;
 
-using Select = RadioReport.Select;
-
 namespace RadioFCCReportMaker
 {
     partial class FCC_BT_CLASSIC : ReportBase
@@ -18,7 +16,6 @@ namespace RadioFCCReportMaker
 
         MainWindow mainWnd;
 
-        string WorTemplateFolder;							// Word template path
         private string ExcelSource;								// Excel template path
 
         bool checkStandardFcc;

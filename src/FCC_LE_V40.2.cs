@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Core;
-using RadioReport;
 
 namespace RadioFCCReportMaker
 {

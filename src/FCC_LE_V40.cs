@@ -4,7 +4,7 @@ using System.Windows;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Interop.Word;
 
-using BriroTroRadioReport;
+using RTapRadioReport;
 using System.Threading;
 
 namespace RadioFCCReportMaker
@@ -17,8 +17,6 @@ namespace RadioFCCReportMaker
         MainWindow mainWnd;
 
         #region Input Data
-
-        string WorTemplateFolder;           // 보고서 파일이 있는 폴더
 
         string ExcelSource;                 // 보고서를 작성하기 위한 엑셀 원본
 

@@ -5,7 +5,6 @@ namespace RadioFCCReportMaker
     using System.Linq;
     using System.Windows;
     using Microsoft.Office.Interop.Excel;
-    using RadioReport;
     
     partial class FCC_LE_V42 : ReportBase
     {

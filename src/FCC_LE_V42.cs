@@ -2,7 +2,7 @@ using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Interop.Word;
 using System;
 using System.Windows;
-using BriroTroRadioReport;
+using RTapRadioReport;
 
 
 
@@ -10,12 +10,11 @@ namespace RadioFCCReportMaker
 {
     partial class FCC_LE_V42 : ReportBase
     {
-        BriroTroRadioReport.PathInfo pathInfo;
-        BriroTroRadioReport.RowConf rowConf;
+        RTapRadioReport.PathInfo pathInfo;
+        RTapRadioReport.RowConf rowConf;
 
         MainWindow mainWnd;
 
-        string  WorTemplateFolder;
         string  ExcelSource;
         string  MaxChannel;
 
@@ -37,7 +36,7 @@ namespace RadioFCCReportMaker
         {
             mainWnd = wnd;
         }
-        public bool MakeReport(BriroTroRadioReport.PathInfo conf, BriroTroRadioReport.RowConf rowConf)
+        public bool MakeReport(RTapRadioReport.PathInfo conf, RTapRadioReport.RowConf rowConf)
         {
             bool ret = true;
 

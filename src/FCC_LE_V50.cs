@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.Office.Interop.Word;
 using Excel = Microsoft.Office.Interop.Excel;
-using BriroTroRadioReport;
+using RTapRadioReport;
 
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -20,7 +20,6 @@ namespace RadioFCCReportMaker
 
         MainWindow mainWnd;
 
-        string WorTemplateFolder;
         string ExcelSource;
 
         string MaxChannel_1M;

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Interop.Excel;
 using ExcelApp = Microsoft.Office.Interop.Excel.Application;
-using RadioReport;
 
 namespace RadioFCCReportMaker
 {

@@ -4,7 +4,6 @@ using Microsoft.Office.Interop.Excel ;
 using Excel =  Microsoft.Office.Interop.Excel ;
 using System.Windows; 
 using System.Reflection;
-using SELLARIO_Report_Library;
 using Word = Microsoft.Office.Interop.Word;
 using Microsoft.Office.Interop.Excel;
  

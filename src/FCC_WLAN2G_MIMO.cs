@@ -16,7 +16,6 @@ namespace RadioFCCReportMaker
         RowConf rowConf;
         MainWindow mainWnd;
 
-        string WorTemplateFolder;
         string ExcelSource;
 
         // Certi of Standard Info.
@@ -228,6 +227,35 @@ namespace RadioFCCReportMaker
             result &= checkAcSel ? true : checkAcFalse;
             result &= check11nHT40 ? true : checkModHT40False;
             
+            return result;
+        }
+
+        /// <summary>
+        /// Inserts chapter 2, then fills its data-rate and radiated emission bookmarks from the
+        /// "WLAN 2.4G_radiated" sheet: 11b, 11g, 11n20, then 11n40.
+        /// </summary>
+        public override bool AddCH2(string templateName)
+        {
+            bool result = base.AddCH2(templateName);
+            if (result == false)
+            {
+                return result;
+            }
+
+            _Worksheet sheet = ExcelWorkbook.Sheets["WLAN 2.4G_radiated"];
+
+            // The data rate (column H) stands in each section's title row, two rows above its
+            // first table: 11b, 11g, 11n20, 11n40.
+            int[] titleRows = { 26, 62, 98, 134 };
+            for (int i = 0; i < titleRows.Length; i++)
+            {
+                DataRateList[i] = GetCellString(sheet, titleRows[i], "H");
+            }
+
+            result &= Ch2_11b(sheet);
+            result &= Ch2_11g(sheet);
+            result &= Ch2_11n20(sheet);
+            result &= Ch2_11n40(sheet);
             return result;
         }
 

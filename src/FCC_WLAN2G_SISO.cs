@@ -14,7 +14,6 @@ namespace RadioFCCReportMaker
         RTapRadioReport.RowConf rowConf;
         private string[] DataRateList = new string[4];
         private MainWindow mainWnd;
-        private string WorTemplateFolder;
         private string ExcelSource;
         private string MaxChannel;
 

@@ -5,7 +5,7 @@ using Excel = Microsoft.Office.Interop.Excel;
 using Word = Microsoft.Office.Interop.Word;
 using System.Windows.Documents;
 using System.Windows.Controls;
-using BriroTroRadioReport;
+using RTapRadioReport;
 
 namespace RadioFCCReportMaker
 {
@@ -17,7 +17,6 @@ namespace RadioFCCReportMaker
         private RowConf rowConf;
 
         MainWindow mainWnd;
-        private string WorTemplateFolder;           // Report Template 파일 위치
         private string ExcelSource;                 // Measurement Sheet 파일 이름
 
         bool checkStandardFcc;
@@ -237,6 +236,33 @@ namespace RadioFCCReportMaker
                 str = string.Format("Cover_FCC&IC.doc");
 
             return str;
+        }
+
+        /// <summary>
+        /// Inserts chapter 2, then fills its mode, data-rate and radiated emission bookmarks from
+        /// the "WLAN 5G_radiated" sheet, section by section.
+        /// </summary>
+        public override bool AddCH2(string templateName)
+        {
+            bool rst = base.AddCH2(templateName);
+            if (!rst) return rst;
+
+            Excel._Worksheet sheet = ExcelWorkbook.Sheets["WLAN 5G_radiated"];
+
+            // Worst-case mode (column C) and data rate (column H) stand in each section's title
+            // row, two rows above its first table: A, HT20, HT40, HT80.
+            int[] titleRows = { 26, 166, 306, 446 };
+            for (int i = 0; i < titleRows.Length; i++)
+            {
+                WorstCaseMode[i] = GetCellString(sheet, titleRows[i], "C");
+                WorstCaseDataRate[i] = GetCellString(sheet, titleRows[i], "H");
+            }
+
+            rst &= CH2_A(sheet);
+            rst &= CH2_HT20(sheet);
+            rst &= CH2_HT40(sheet);
+            rst &= CH2_HT80(sheet);
+            return rst;
         }
 
         /// <summary>
@@ -652,7 +678,7 @@ namespace RadioFCCReportMaker
             oRng = GetBookMarkRange("CH2_HT20_B3_TABLE_HIGH1");
             if (oRng == null) return false;
 
-            CopyExcelTable(oRng, sheet, 96, 103, "A", "J", false, "300328");
+            CopyExcelTable(oRng, sheet, 270, 275, "W", "AE", false, "300328");
 
             //B3 HIGH2
             LogDebug("Copy Table to Table CH2_HT20_B3_TABLE_HIGH2");

@@ -4,7 +4,6 @@ using System.Reflection;
 using Excel = Microsoft.Office.Interop.Excel;
 using Word = Microsoft.Office.Interop.Word;
 using System.Windows;
-using ORTTableConv;
 using System.Threading;
 
 namespace RadioFCCReportMaker
@@ -15,7 +14,6 @@ namespace RadioFCCReportMaker
 		RTapRadioReport.RowConf rowConf;
 		MainWindow mainWnd;
 
-		string WorTemplateFolder;
 		string ExcelSource;
 		bool checkStandardFcc = false;
 		bool checkStandardIc = false;
@@ -249,6 +247,36 @@ namespace RadioFCCReportMaker
 
 
 
+		/// <summary>
+		/// Inserts chapter 2, then fills its mode, data-rate and radiated emission bookmarks from
+		/// the "WLAN 5G_radiated" sheet, section by section.
+		/// </summary>
+		public override bool AddCH2(string templateName)
+		{
+			bool ret = base.AddCH2(templateName);
+			if (!ret)
+			{
+				return ret;
+			}
+
+			Excel._Worksheet sheet = ExcelWorkbook.Sheets["WLAN 5G_radiated"];
+
+			// Worst-case mode (column C) and data rate (column H) stand in each section's title
+			// row, two rows above its first table: A, HT20, HT40, HT80.
+			int[] titleRows = { 26, 166, 306, 446 };
+			for (int i = 0; i < titleRows.Length; i++)
+			{
+				WorstCaseMode[i] = GetCellString(sheet, titleRows[i], "C");
+				WorstCaseDataRate[i] = GetCellString(sheet, titleRows[i], "H");
+			}
+
+			ret &= CH2_A(sheet);
+			ret &= CH2_HT20(sheet);
+			ret &= CH2_HT40(sheet);
+			ret &= CH2_HT80(sheet);
+			return ret;
+		}
+
 		#region Link to Worksheet
 
 		#region Set Mode & Data Rate To Word CH2.doc
@@ -479,8 +507,8 @@ namespace RadioFCCReportMaker
 			wordRange = GetBookMarkRange("CH2_HT20_B1_TABLE_HIGH", true);
 			if (wordRange == null)
 				return false;
-			nEndRow = GetRadiatedTable2(sheet, 143, 162, "X", "AF", "Y");
-			CopyExcelTable(wordRange, "WLAN 5G_radiated", 141, nEndRow, "W", "AF", true);
+			nEndRow = GetRadiatedTable2(sheet, 179, 198, "X", "AF", "Y");
+			CopyExcelTable(wordRange, "WLAN 5G_radiated", 177, nEndRow, "W", "AF", true);
 
 
 
@@ -608,7 +636,7 @@ namespace RadioFCCReportMaker
 			wordRange = GetBookMarkRange("CH2_HT20_B3_TABLE_HIGH1", true);
 			if (wordRange == null)
 				return false;
-			CopyExcelTable(wordRange, "WLAN 5G_radiated", 96, 103, "A", "J", false);
+			CopyExcelTable(wordRange, "WLAN 5G_radiated", 270, 275, "W", "AE", false);
 
 			LogDebug("Copy Table to Table CH2_HT20_B3_TABLE_HIGH2");
 			wordRange = GetBookMarkRange("CH2_HT20_B3_TABLE_HIGH2", true);

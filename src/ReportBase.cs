@@ -21,6 +21,9 @@ namespace RadioFCCReportMaker
 
         protected Word._Document WordDoc;
 
+        // folder of the Word templates, set by each report's MakeReport
+        protected string WorTemplateFolder;
+
         // main window
         private MainWindow mainWnd;
 
@@ -153,6 +156,63 @@ namespace RadioFCCReportMaker
         }
 
         //------------------------------------------------------------
+        // insert templates at the end of the report
+        //------------------------------------------------------------
+        public virtual bool AddChapterCover(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH1(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH2(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH3(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH4(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH5(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH6(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH7(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH8(string templateName) { return InsertTemplate(templateName); }
+        public virtual bool AddCH9(string templateName) { return InsertTemplate(templateName); }
+
+        private bool InsertTemplate(string templateName)
+        {
+            bool bResult = true;
+
+            try
+            {
+                string filePath = WorTemplateFolder + "\\" + templateName;
+                LogTitle("Insert Template");
+                LogDebug(filePath);
+
+                Word.Range endRange = WordDoc.Content;
+                object end = Word.WdCollapseDirection.wdCollapseEnd;
+                endRange.Collapse(ref end);
+                endRange.InsertFile(filePath);
+            }
+            catch (Exception exp)
+            {
+                mainWnd.BkMessageBox(exp.ToString(), "Insert Template", MessageBoxButton.OK, MessageBoxImage.Warning);
+                LogToFile("ErrorCatch[[[[" + exp.ToString() + "]]]]] in " + MethodBase.GetCurrentMethod().Name);
+                bResult = false;
+            }
+
+            return bResult;
+        }
+
+        //------------------------------------------------------------
+        // table of contents after the cover
+        //------------------------------------------------------------
+        public Word.TableOfContents InsertIndex()
+        {
+            LogTitle("Insert Index");
+
+            Word.Range endRange = WordDoc.Content;
+            object end = Word.WdCollapseDirection.wdCollapseEnd;
+            endRange.Collapse(ref end);
+
+            // The paragraph after the index keeps the chapters inserted next out of its field.
+            Word.TableOfContents toc = WordDoc.TablesOfContents.Add(endRange);
+            WordDoc.Content.InsertParagraphAfter();
+
+            return toc;
+        }
+
+        //------------------------------------------------------------
         // excel Draw table
         //------------------------------------------------------------
         public void CopyExcelTable(Word.Range range, Excel._Worksheet sheet, int rowStart, int rowEnd, string colStart, string colEnd, bool drawTable = false, string lockPassword = "SHEET_PASSWORD")
@@ -259,6 +319,25 @@ namespace RadioFCCReportMaker
                 }
             }
         } //CopyExcelTable
+
+        //---------------------------------------
+        // word bookmark to range
+        //---------------------------------------
+        public Word.Range GetBookMarkRange(string bookmark, bool bAlert = true)
+        {
+            // A missing bookmark returns null, and every caller tests for it.
+            if (WordDoc.Bookmarks.Exists(bookmark) == false)
+            {
+                LogError("Bookmark not found : " + bookmark);
+                if (bAlert)
+                {
+                    mainWnd.BkMessageBox("Bookmark not found : " + bookmark, "Bookmark", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+                return null;
+            }
+
+            return WordDoc.Bookmarks[bookmark].Range;
+        }
 
         public void DeleteBookmark(string bookmark)
         {

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace RadioFCCReportMaker
+{
+    public partial class App : Application
+    {
+    }
+}
