@@ -325,7 +325,7 @@ namespace RadioFCCReportMaker
         //---------------------------------------
         public Word.Range GetBookMarkRange(string bookmark, bool bAlert = true)
         {
-            // A missing bookmark returns null, and every caller tests for it.
+            // A missing bookmark is logged, shown when bAlert, and returns null.
             if (WordDoc.Bookmarks.Exists(bookmark) == false)
             {
                 LogError("Bookmark not found : " + bookmark);
