@@ -64,10 +64,9 @@ namespace RadioFCCReportMaker
                 }
                 else if (sp.Type == MsoShapeType.msoChart) /// 图表
                 {
-                    // The chart is looked up through ChartObjects with the same index i that
-                    // Shapes uses. This only finds the matching chart when the two collections
-                    // keep the same order, as when every shape on the sheet is a chart.
-                    ChartObject chartObject = sheet.ChartObjects(i) as ChartObject;
+                    // The chart is looked up through ChartObjects by the shape's name, since
+                    // pictures count in Shapes but not in ChartObjects.
+                    ChartObject chartObject = sheet.ChartObjects(sp.Name) as ChartObject;
                     chartObject.Select(Missing.Value);
                     Chart chart = chartObject.Chart;
 

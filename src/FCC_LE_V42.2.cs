@@ -51,7 +51,7 @@ namespace RadioFCCReportMaker
                 }
                 else if (shape.Type == Microsoft.Office.Core.MsoShapeType.msoChart)
                 {
-                    ChartObject chartObj = sheet.ChartObjects(i) as ChartObject;
+                    ChartObject chartObj = sheet.ChartObjects(shape.Name) as ChartObject;
                     chartObj.Select(Missing);//Selects this object from among the other objects in the same container.
                     Chart chart = chartObj.Chart;
                     // File names come from baseNum plus the shape's 1-based index, e.g. baseNum 10

@@ -69,10 +69,9 @@ namespace RadioFCCReportMaker
                 }
                 else if (shape.Type == Microsoft.Office.Core.MsoShapeType.msoChart)
                 {
-                    // ChartObjects is indexed with the Shapes index i. This only picks the same
-                    // chart when every shape before it is also a chart object, because pictures
-                    // and other shapes count in Shapes but not in ChartObjects.
-                    ChartObject chartObje = sheet.ChartObjects(i) as ChartObject;
+                    // ChartObjects is indexed with the shape's name, because pictures and other
+                    // shapes count in Shapes but not in ChartObjects.
+                    ChartObject chartObje = sheet.ChartObjects(shape.Name) as ChartObject;
                     chartObje.Select(System.Reflection.Missing.Value);
 
                     Chart chart = chartObje.Chart;

@@ -47,13 +47,13 @@ namespace RadioFCCReportMaker
             }
 
             // Marks the last row to copy: the first row from 39 to 58 whose B text lacks
-            // "Not\nDetected". The rows scanned before it get hidden when their margin is large
-            // enough.
-            int findRow = 0;
+            // "Not\nDetected", else row 58. The rows scanned before it get hidden when their
+            // margin is large enough.
+            int findRow = 58;
             for (int nRow = 39; nRow < 59; nRow++)
             {
                 dynamic cellValue = sheet.Cells[nRow, "B"].Value;
-                if (cellValue.GetType() == typeof(string) && cellValue.IndexOf("Not\nDetected") < 0)
+                if (cellValue != null && cellValue.GetType() == typeof(string) && cellValue.IndexOf("Not\nDetected") < 0)
                 {
                     findRow = nRow;
                     break;
@@ -64,8 +64,8 @@ namespace RadioFCCReportMaker
                 double level = (sheet.Cells[nRow, "J"].Value2 == null) ? 0 : sheet.Cells[nRow, "J"].Value2;
                 if (level >= 20)
                 {
-                    // Hiding works on entire sheet rows, so a row hidden here is also hidden in
-                    // the later column blocks L–U and W–AF.
+                    // Hiding works on entire sheet rows, so the later column blocks L–U and W–AF
+                    // show the scanned rows again before their own scan.
                     sheet.Rows[nRow.ToString() + ":" + nRow.ToString()].EntireRow.Hidden = true;
                     if (sheet.Cells[(nRow + 1), "C"].Value == "Average")
                     {
@@ -84,12 +84,13 @@ namespace RadioFCCReportMaker
                 return false;
             }
 
+            sheet.Rows["39:58"].EntireRow.Hidden = false;
             // findRow is not reset, so if no row matches it keeps the value from the previous
             // scan.
             for (int nRow = 39; nRow < 59; nRow++)
             {
                 dynamic cellValue = sheet.Cells[nRow, "M"].Value;
-                if (cellValue.GetType() == typeof(string) && cellValue.IndexOf("Not\nDetected") < 0)
+                if (cellValue != null && cellValue.GetType() == typeof(string) && cellValue.IndexOf("Not\nDetected") < 0)
                 {
                     findRow = nRow;
                     break;
@@ -106,8 +107,8 @@ namespace RadioFCCReportMaker
                 }
             }
 
-            // Shows the end row again, because an entire-row hide from an earlier column block may
-            // cover it.
+            // Shows the end row again, because an "Average" row hidden with the row above it may
+            // be the end row.
             sheet.Rows[findRow.ToString() + ":" + findRow.ToString()].EntireRow.Hidden = false;
 
             CopyExcelTable(oRange, sheet, 37, findRow, "L", "U", false, "300328");
@@ -131,10 +132,11 @@ namespace RadioFCCReportMaker
                 return false;
             }
 
+            sheet.Rows["39:58"].EntireRow.Hidden = false;
             for (int nRow = 39; nRow < 59; nRow++)
             {
                 dynamic cellValue = sheet.Cells[nRow, "X"].Value;
-                if (cellValue.GetType() == typeof(string) && cellValue.IndexOf("Not\nDetected") < 0)
+                if (cellValue != null && cellValue.GetType() == typeof(string) && cellValue.IndexOf("Not\nDetected") < 0)
                 {
                     findRow = nRow;
                     break;
@@ -151,7 +153,7 @@ namespace RadioFCCReportMaker
                 }
             }
 
-            // Same as above: shows the end row that earlier scans may have hidden.
+            // Same as above: shows the end row that this scan may have hidden.
             sheet.Rows[findRow.ToString() + ":" + findRow.ToString()].EntireRow.Hidden = false;
 
             CopyExcelTable(oRange, sheet, 37, findRow, "W", "AF", false, "300328");

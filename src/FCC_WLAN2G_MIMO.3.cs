@@ -41,15 +41,15 @@ namespace RadioFCCReportMaker
             wordRange = GetBookMarkRange("CH2_SPURIOUS_11g1", true);
             if (wordRange == null)
                 return false;
-            int ende = 0;
+            int ende = 94;
 
             // Scans data rows 75 to 94. The row whose column B reads "Not\nDetected" ends the
-            // table, and ende keeps that row number.
+            // table, and ende keeps that row number; without one the table ends at row 94.
             for (int i = 75; i < 95; i++)
             {
                 dynamic value = sheet.Cells[i, "B"].Value;
 
-                if ((value.GetType() == typeof(string)) && (value == "Not\nDetected"))
+                if (value != null && (value.GetType() == typeof(string)) && (value == "Not\nDetected"))
                 {
                     ende = i;
                     break;
@@ -87,12 +87,14 @@ namespace RadioFCCReportMaker
                 return false;
 
             // Same scan for the second chain, using columns M, U and N. ende carries over from the
-            // block above until this loop finds its own marker.
+            // block above until this loop finds its own marker. Rows the first chain hid are
+            // shown again, since hiding works on entire sheet rows.
+            sheet.Rows["75:94", Type.Missing].EntireRow.Hidden = false;
             for (int i = 75; i < 95; i++)
             {
                 dynamic value = sheet.Cells[i, "M"].Value;
 
-                if (value.GetType() == typeof(string) && value == "Not\nDetected")
+                if (value != null && value.GetType() == typeof(string) && value == "Not\nDetected")
                 {
                     ende = i;
                     break;
@@ -134,10 +136,11 @@ namespace RadioFCCReportMaker
 
             // Third chain, using columns X, AF and Y. The same row range and the same limit of 20
             // apply.
+            sheet.Rows["75:94", Type.Missing].EntireRow.Hidden = false;
             for (int i = 75; i < 95; i++)
             {
                 dynamic value = sheet.Cells[i, "X"].Value;
-                if ((value.GetType() == typeof(string)) && (value == "Not\nDetected"))
+                if (value != null && (value.GetType() == typeof(string)) && (value == "Not\nDetected"))
                 {
                     ende = i;
                     break;

@@ -23,9 +23,9 @@ namespace RadioFCCReportMaker
             rngReplace = GetBookMarkRange("CH2_SPURIOUS_11n20_1");
             if (rngReplace == null) return false;
 
-            int LastRows = 0;
+            int LastRows = 130;
             // Scans rows 111 to 130 until the first "Not\nDetected" cell in column B; that row
-            // becomes the last copied row. If none is found, LastRows stays 0.
+            // becomes the last copied row. If none is found, LastRows stays 130.
             for (int i = 111; i < 131; i++)
                 if (sheet.Cells[i, "B"].Value != null && sheet.Cells[i, "B"].Value.GetType() == typeof(string) && sheet.Cells[i, "B"].Value == "Not\nDetected")
                 {
@@ -44,7 +44,8 @@ namespace RadioFCCReportMaker
             rngReplace = GetBookMarkRange("CH2_SPURIOUS_11n20_2");
             if (rngReplace == null) return false;
             // LastRows is not reset here, so without a "Not\nDetected" cell in column M the
-            // previous table's end row is reused.
+            // previous table's end row is reused. Rows hidden for column B are shown again first.
+            sheet.Rows["111:130"].EntireRow.Hidden = false;
             for (int i = 111; i < 131; i++)
                 if (sheet.Cells[i, "M"].Value != null && sheet.Cells[i, "M"].Value.GetType() == typeof(string) && sheet.Cells[i, "M"].Value == "Not\nDetected")
                 {
@@ -67,6 +68,7 @@ namespace RadioFCCReportMaker
             rngReplace = GetBookMarkRange("CH2_SPURIOUS_11n20_3");
             if (rngReplace == null) return false;
             // Same scan for the third table, using columns X and AF.
+            sheet.Rows["111:130"].EntireRow.Hidden = false;
             for (int i = 111; i < 131; i++)
                 if (sheet.Cells[i, "X"].Value != null && sheet.Cells[i, "X"].Value.GetType() == typeof(string) && sheet.Cells[i, "X"].Value == "Not\nDetected")
                 {

@@ -22,6 +22,8 @@ namespace RadioFCCReportMaker
             // The template goes in first, because the bookmarks looked up below are read only
             // after this insertion.
             Microsoft.Office.Interop.Word.Range r = this.GetBookMarkRange("CH2_EDGE_11n40", true);
+            if (r == null)
+                return false;
             {
                 r.InsertFile(SourceFile, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
             }
@@ -40,12 +42,12 @@ namespace RadioFCCReportMaker
             if (r == null)
                 return false;
             // endRow becomes the last row copied: the first row from 147 to 166 whose label reads
-            // "Not\nDetected".
-            int endRow = 0;
+            // "Not\nDetected", else row 166.
+            int endRow = 166;
             for (int k = 147; k < 167; k++)
             {
                 var cellValue = sheet.Cells[k, "B"].Value;
-                if (cellValue.GetType() == typeof(string))
+                if (cellValue != null && cellValue.GetType() == typeof(string))
                 {
                     if (cellValue == "Not\nDetected")
                     {
@@ -74,11 +76,12 @@ namespace RadioFCCReportMaker
             if (r == null)
                 return false;
             // The same scan is repeated for columns L to U, with the label in M and the margin in
-            // U.
+            // U, after the rows hidden for column J are shown again.
+            sheet.Rows["147:166", Missing.Value].EntireRow.Hidden = false;
             for (int k = 147; k < 167; k++)
             {
                 var cellValue = sheet.Cells[k, "M"].Value;
-                if (cellValue.GetType() == typeof(string) && cellValue == "Not\nDetected")
+                if (cellValue != null && cellValue.GetType() == typeof(string) && cellValue == "Not\nDetected")
                 {
                     endRow = k;
                     break;
@@ -103,10 +106,11 @@ namespace RadioFCCReportMaker
             if (r == null)
                 return false;
             // The same scan for columns W to AF, with the label in X and the margin in AF.
+            sheet.Rows["147:166", Missing.Value].EntireRow.Hidden = false;
             for (int k = 147; k < 167; k++)
             {
                 var cellValue = sheet.Cells[k, "X"].Value;
-                if (cellValue.GetType() == typeof(string) && cellValue == "Not\nDetected")
+                if (cellValue != null && cellValue.GetType() == typeof(string) && cellValue == "Not\nDetected")
                 {
                     endRow = k;
                     break;

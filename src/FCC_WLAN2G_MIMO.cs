@@ -354,7 +354,7 @@ namespace RadioFCCReportMaker
 
                     // Insert the copied table
                     // select the second range
-                    Word.Table secondTable = range.Tables[1];
+                    Word.Table secondTable = insertRange2.Tables[1];
                     secondTable.AutoFitBehavior(Word.WdAutoFitBehavior.wdAutoFitWindow);
 
                 }

@@ -70,10 +70,9 @@ namespace RadioFCCReportMaker
                 }
                 else if (shape1.Type == MsoShapeType.msoChart)
                 {
-                    // Shapes and ChartObjects are indexed separately, so this assumes shape p is
-                    // also chart object p; that holds when every shape on the sheet is a chart,
-                    // and picture shapes placed before a chart shift the two indexes apart.
-                    Microsoft.Office.Interop.Excel.ChartObject chartObj = sheet.ChartObjects(p) as Microsoft.Office.Interop.Excel.ChartObject;
+                    // Shapes and ChartObjects are indexed separately, so the chart object is
+                    // taken by the shape's name; picture shapes count only in Shapes.
+                    Microsoft.Office.Interop.Excel.ChartObject chartObj = sheet.ChartObjects(shape1.Name) as Microsoft.Office.Interop.Excel.ChartObject;
                     chartObj.Select(Missing.Value);
                     Microsoft.Office.Interop.Excel.Chart CurActiveChart1 = chartObj.Chart;
                     // The file number comes from the shape index, not a count of exported charts,

@@ -311,7 +311,7 @@ namespace RadioFCCReportMaker
             if (oRng == null) return false;
 
             nEndTable = GetRadiatedTable2(sheet, 39, 58, "M", "U", "N");            
-            // Unhides the "Not Detected" end row in case an earlier margin scan hid it, so the
+            // Unhides the "Not Detected" end row in case the margin scan hid it, so the
             // table's last row is always shown.
             sheet.Rows[nEndTable + ":" + nEndTable].EntireRow.Hidden = false;
 
@@ -1027,13 +1027,16 @@ namespace RadioFCCReportMaker
         {
             int rst = nStartRow;
 
+            // Rows an earlier column block hid are shown again, since hiding works on entire
+            // sheet rows.
+            sheet.Rows[nStartRow.ToString() + ":" + (nEndRow - 1).ToString()].EntireRow.Hidden = false;
+
             // Emission BW Total Power
             for (int i = nStartRow; i < nEndRow; i++)
             {
-                // Reading .Value on an empty cell yields null, so calling GetType on it throws.
-                // The scan therefore expects every row before the "Not Detected" marker to hold a
-                // value in NotDetectedCol.
-                if (sheet.Cells[i, NotDetectedCol].Value.GetType() == typeof(string) && sheet.Cells[i, NotDetectedCol].Value == Convert.ToString("Not\nDetected"))
+                // Reading .Value on an empty cell yields null, so an empty cell is skipped before
+                // GetType.
+                if (sheet.Cells[i, NotDetectedCol].Value != null && sheet.Cells[i, NotDetectedCol].Value.GetType() == typeof(string) && sheet.Cells[i, NotDetectedCol].Value == Convert.ToString("Not\nDetected"))
                 {
                     rst = i;
                     break;
@@ -1044,7 +1047,7 @@ namespace RadioFCCReportMaker
                 double dMarginValue = sheet.Cells[i, MarginCol].Value2 == null ? 0 : sheet.Cells[i, MarginCol].Value2;
                 // Hiding happens on the worksheet itself, before the copy, so the pasted Word
                 // table leaves these rows out. The hidden rows stay hidden in the temp workbook
-                // for any later copy of the same block.
+                // until the next scan of the same rows.
                 if (dMarginValue >= 20)
                 {
                     sheet.Rows[i.ToString() + ":" + i.ToString()].EntireRow.Hidden = true;

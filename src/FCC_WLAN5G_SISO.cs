@@ -320,7 +320,7 @@ namespace RadioFCCReportMaker
 			if (wordRange == null)
 				return false;
 			nEndRow = GetRadiatedTable2(sheet, 39, 59, "M", "U", "N");
-			// Unhides the end row in case it was hidden by an earlier scan over the same rows, so
+			// Unhides the end row in case the scan hid it as the "Average" row of the row above, so
 			// the row that closes the table is always pasted.
 			sheet.Rows[nEndRow.ToString() + ":" + nEndRow.ToString()].EntireRow.Hidden = false;
 			CopyExcelTable(wordRange, "WLAN 5G_radiated", 37, nEndRow, "L", "U", true);
@@ -945,12 +945,14 @@ namespace RadioFCCReportMaker
 			// Start-row default: if no "Not\nDetected" marker exists, nothing past the header is
 			// copied.
 			int nRetRow = nStartRow;
+			// Rows an earlier column block hid are shown again, since hiding works on entire
+			// sheet rows.
+			sheet.Rows[nStartRow.ToString() + ":" + (nEndRow - 1).ToString()].EntireRow.Hidden = false;
 			for (int k = nStartRow; k < nEndRow; k++)
 			{
-				// Value is read without a null check, so an empty cell in NotDetectedCol throws
-				// here. This only reads NotDetectedCol; the margin test below is skipped for the
-				// row that ends the scan.
-				if (sheet.Cells[k, NotDetectedCol].Value.GetType() == typeof(string))
+				// An empty cell in NotDetectedCol is skipped. This only reads NotDetectedCol; the
+				// margin test below is skipped for the row that ends the scan.
+				if (sheet.Cells[k, NotDetectedCol].Value != null && sheet.Cells[k, NotDetectedCol].Value.GetType() == typeof(string))
 				{
 					// Matches only the exact text with an embedded line feed. "Not Detected" with
 					// a space, or a different line break, does not stop the scan.

@@ -227,10 +227,10 @@ namespace RadioFCCReportMaker
                 if (drawTable)
                 {
                     Thread.Sleep(1000); //에러 방지용.
-                    // First attempt always borders columns A to J, whatever colStart and colEnd
-                    // are; the retries below border colStart..colEnd instead and set no weight.
-                    string cellStart = string.Format("{0}{1}", "A", rowStart);
-                    string cellEnd = string.Format("{0}{1}", "J", rowEnd);
+                    // First attempt borders colStart..colEnd with thin lines; the retries below
+                    // set no weight.
+                    string cellStart = string.Format("{0}{1}", colStart, rowStart);
+                    string cellEnd = string.Format("{0}{1}", colEnd, rowEnd);
 
                     sheet.Range[cellStart, cellEnd].Borders.LineStyle = Excel.XlLineStyle.xlContinuous;
                     sheet.Range[cellStart, cellEnd].Borders.Weight = Excel.XlBorderWeight.xlThin;
@@ -589,8 +589,8 @@ namespace RadioFCCReportMaker
 
             if (Cell.Value2.GetType() == typeof(double))
             {
-                // subPoint 0 drops a zero fraction, 1 to 4 give that many fixed decimals; a text
-                // cell returns "0.00" whatever it holds.
+                // subPoint 0 drops a zero fraction, 1 to 4 give that many fixed decimals, any
+                // other subPoint four; a text cell returns its text.
                 if (subPoint == 0 )   //consideration : matching rule on rule value.
                     return string.Format("{0:# ##0.#}", (float)Cell.Value2);
                 else if (subPoint == 1)
@@ -603,11 +603,11 @@ namespace RadioFCCReportMaker
                     return string.Format("{0:# ##0.0000}", (float)Cell.Value2);
             }else
             {
-                return "0.00";
+                return (string)Cell.Value2;
             }
 
             {
-                return (string)Cell.Value2;
+                return string.Format("{0:# ##0.0000}", (float)Cell.Value2);
             }
         }
 
@@ -753,10 +753,9 @@ namespace RadioFCCReportMaker
 
         public void LogToFile(string logText)
         {
-            // The hh format is a 12-hour clock with no AM/PM, so morning and evening entries carry
-            // the same hour.
+            // The HH format is a 24-hour clock, so entries sort in the order they were written.
             File.AppendAllText(mainWnd.DebugLogPath,
-                DateTime.Now.ToString("[yyyy/MM/dd hh:mm:ss:fff] ") + logText + Environment.NewLine);
+                DateTime.Now.ToString("[yyyy/MM/dd HH:mm:ss:fff] ") + logText + Environment.NewLine);
             
 
         }
