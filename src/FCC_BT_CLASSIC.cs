@@ -55,7 +55,7 @@ namespace RadioFCCReportMaker
 
             this.rowConf = rowConf;
 
-            WorTemplateFolder = conf.TemplatePath;	    // Template Path
+            WordTemplateFolder = conf.TemplatePath;	    // Template Path
             ExcelSource = conf.WorksheetPath;					    // total excel template path
 
             // Excel opens first. If Word then fails, the workbook is closed before returning, so
@@ -64,7 +64,7 @@ namespace RadioFCCReportMaker
             if (bRunState == false)
                 return bRunState;
 
-            bRunState = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");			// generates and opens for a new word document.
+            bRunState = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");			// generates and opens for a new word document.
             if (bRunState == false)
             {
                 // The close uses the source path with "Temp" added, the same name as the normal
@@ -179,7 +179,7 @@ namespace RadioFCCReportMaker
                         LogError("-----" + ex.ToString());
                         throw new InvalidOperationException("Updating Word font style.\n" + ex.ToString());
                     }
-                    LogWarnig(ex.ToString());
+                    LogWarning(ex.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                     continue;
                 }
@@ -304,7 +304,7 @@ namespace RadioFCCReportMaker
                         LogError("-----" + ex.ToString());
                         throw new InvalidOperationException("CopyExcelTable Operation Error.\n" + "CopyExcelTable(Word.Range range, string sheetName, int rowStart, int rowEnd, string colStart, string colEnd, double cellWidth, bool drawTable)");
                     }
-                    LogWarnig(ex.ToString());
+                    LogWarning(ex.ToString());
                     // The wait is i * 500 ms, so the first retry follows at once (i = 0) and the
                     // fourth waits 1.5 s.
                     System.Threading.Thread.Sleep(i * 500);
@@ -378,7 +378,7 @@ namespace RadioFCCReportMaker
                         LogError("-----" + ex.ToString());
                         throw new InvalidOperationException("CopyExcelTable Operation Error.\n" + "CopyExcelTable(Word.Range range, string sheetName, int rowStart, int rowEnd, string colStart, string colEnd, double cellWidth, bool drawTable)");
                     }
-                    LogWarnig(ex.ToString());
+                    LogWarning(ex.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                     continue;
                 }
@@ -443,7 +443,7 @@ namespace RadioFCCReportMaker
                         LogError("-----" + ex.ToString());
                         throw new InvalidOperationException("CopyExcelTable Operation Error.\n" + "CopyExcelTable(Word.Range range, string sheetName, int rowStart, int rowEnd, string colStart, string colEnd, double cellWidth, bool drawTable)");
                     }
-                    LogWarnig(ex.ToString());
+                    LogWarning(ex.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                     continue;
                 }

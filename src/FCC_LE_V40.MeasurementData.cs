@@ -138,7 +138,7 @@ namespace RadioFCCReportMaker
         /// <summary>
         /// 两个表格中的所有都需要图片的FBE数据
         /// </summary>
-        private bool GetThreadHodeData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
+        private bool GetThresholdData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
         {
             bool rst = true;
             _Worksheet sheet = ExcelWorkbook.Sheets[sheetName];

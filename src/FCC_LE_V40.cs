@@ -49,7 +49,7 @@ namespace RadioFCCReportMaker
             this.rowConf = rowConf;
 
             /* Path 정보 초기화 */
-            WorTemplateFolder = conf.TemplatePath;
+            WordTemplateFolder = conf.TemplatePath;
             ExcelSource = conf.WorksheetPath;
 
             ret = OpenExcel(ExcelSource);
@@ -58,7 +58,7 @@ namespace RadioFCCReportMaker
                 return ret;
             }
 
-            ret = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");
+            ret = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");
             if (ret == false)
             {
                 // The workbook is already open at this point, so it is closed before returning to
@@ -197,7 +197,7 @@ namespace RadioFCCReportMaker
                         throw new InvalidOperationException("Updating Word font style.\n" + ex.ToString());
                     }
 
-                    LogWarnig(ex.ToString());
+                    LogWarning(ex.ToString());
                     // The wait grows by 500 ms per attempt, so the first retry runs at once and
                     // the five attempts wait 0, 500, 1000 and 1500 ms between them.
                     Thread.Sleep(i * 500);

@@ -111,7 +111,7 @@ namespace RadioFCCReportMaker
         /// Fills each list with rows 83 and 85, from columns AA, AC and AE respectively. All three
         /// lists are cleared first, so earlier contents never remain.
         /// </summary>
-        private bool GetThreadHodeData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
+        private bool GetThresholdData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
         {
             bool flag = true;
             Worksheet baseWorksheet = ExcelWorkbook.Sheets[sheetName];

@@ -43,13 +43,13 @@ namespace RadioFCCReportMaker
             this.pathInfo = conf;
             this.rowConf = rowConf;
 
-            WorTemplateFolder = conf.TemplatePath;
+            WordTemplateFolder = conf.TemplatePath;
             ExcelSource = conf.WorksheetPath ;
 
             ret = OpenExcel(ExcelSource);
             if (!ret) return ret;
 
-            ret = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");
+            ret = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");
             if (!ret)
             {
                 // Word failed to open, so the workbook opened above is closed here and the report
@@ -176,7 +176,7 @@ namespace RadioFCCReportMaker
                     }
                     else
                     {
-                        LogWarnig(exc.ToString());
+                        LogWarning(exc.ToString());
 
                         // The wait grows with each attempt: 0, 500, 1000 and 1500 ms before the
                         // second to fifth tries; a failure on the fifth try is logged and

@@ -152,21 +152,21 @@ namespace RadioFCCReportMaker
         /// <param name="data3List"></param>
         /// <param name="sheetName"></param>
         /// <returns></returns>
-        private bool GetThreadHodeData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
+        private bool GetThresholdData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
         {
             bool ret = true;
-            Worksheet wsThreadHold = ExcelWorkbook.Sheets[sheetName];
+            Worksheet wsThreshold = ExcelWorkbook.Sheets[sheetName];
             data1List.Clear();
             data2List.Clear();
             data3List.Clear();
             // Each list holds two values, row 83 then row 85, taken from columns AA, AC and AE in
             // that order.
-            data1List.Add(GetCellString(wsThreadHold, 83, "AA"));
-            data1List.Add(GetCellString(wsThreadHold, 85, "AA"));
-            data2List.Add(GetCellString(wsThreadHold, 83, "AC"));
-            data2List.Add(GetCellString(wsThreadHold, 85, "AC"));
-            data3List.Add(GetCellString(wsThreadHold, 83, "AE"));
-            data3List.Add(GetCellString(wsThreadHold, 85, "AE"));
+            data1List.Add(GetCellString(wsThreshold, 83, "AA"));
+            data1List.Add(GetCellString(wsThreshold, 85, "AA"));
+            data2List.Add(GetCellString(wsThreshold, 83, "AC"));
+            data2List.Add(GetCellString(wsThreshold, 85, "AC"));
+            data3List.Add(GetCellString(wsThreshold, 83, "AE"));
+            data3List.Add(GetCellString(wsThreshold, 85, "AE"));
 
             // All three lists are checked, and any empty cell in any of them makes the method
             // return false.

@@ -50,14 +50,14 @@ namespace RadioFCCReportMaker
             bool r = true;
             pathInfo = conf;
             this.rowConf = rowConf;
-            WorTemplateFolder = conf.TemplatePath;
+            WordTemplateFolder = conf.TemplatePath;
             ExcelSource = conf.WorksheetPath;
 
             r = OpenExcel(ExcelSource);
             if (!r)
                 return r;
 
-            r = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");
+            r = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");
             if (!r)
             {
                 CloseExcel(ExcelSource + "Temp");
@@ -180,7 +180,7 @@ namespace RadioFCCReportMaker
                     }
                     else
                     {
-                        LogWarnig(e.ToString());
+                        LogWarning(e.ToString());
                         System.Threading.Thread.Sleep(500 * i);
                     }
                 }

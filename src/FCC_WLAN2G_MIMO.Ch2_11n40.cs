@@ -17,7 +17,7 @@ namespace RadioFCCReportMaker
             if (check11nHT40 == false)
                 return true;
 
-            string SourceFile = this.WorTemplateFolder + @"\CH2_n40_1.doc";
+            string SourceFile = this.WordTemplateFolder + @"\CH2_n40_1.doc";
             this.LogDebug("Template File: " + SourceFile);
             // The template goes in first, because the bookmarks looked up below are read only
             // after this insertion.

@@ -88,7 +88,7 @@ namespace RadioFCCReportMaker
                     }
                     else
                     {
-                        this.LogWarnig(x.ToString());
+                        this.LogWarning(x.ToString());
                     }
 
                     // Backoff grows with each failed attempt: 0 ms after the first, then 500, 1000

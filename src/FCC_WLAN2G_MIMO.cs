@@ -41,7 +41,7 @@ namespace RadioFCCReportMaker
 
             this.pathInfo = conf;
             this.rowConf = rowConf;
-            WorTemplateFolder = conf.TemplatePath;
+            WordTemplateFolder = conf.TemplatePath;
             ExcelSource = conf.WorksheetPath;
 
             result = OpenExcel(ExcelSource);
@@ -53,7 +53,7 @@ namespace RadioFCCReportMaker
             // The header and footer template is opened as the base document, and every chapter is
             // added into it. If Word fails to open, the Excel copy opened just before is closed so
             // it is not left open.
-            result = OpenWord(WorTemplateFolder + @"\HeaderFooter.doc");
+            result = OpenWord(WordTemplateFolder + @"\HeaderFooter.doc");
             if (result == false)
             {
                 CloseExcel(ExcelSource + "Temp");
@@ -177,7 +177,7 @@ namespace RadioFCCReportMaker
                         LogError("-----" + e.ToString());
                         throw new InvalidOperationException("Updating Word font style.\n" + e.ToString());
                     }
-                    LogWarnig(e.ToString());
+                    LogWarning(e.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                     continue;
                 }
@@ -365,7 +365,7 @@ namespace RadioFCCReportMaker
                         LogError("-----" + ex.ToString());
                         throw new InvalidOperationException("CopyExcelTable Operation Error.\nCopyExcelTable(Word.Range range, string sheetName, int rowStart, int rowEnd, string colStart, string colEnd, double cellWidth, bool drawTable)");
                     }
-                    LogWarnig(ex.ToString());
+                    LogWarning(ex.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                     continue;
                 }

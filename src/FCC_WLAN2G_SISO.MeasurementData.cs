@@ -140,14 +140,14 @@ namespace RadioFCCReportMaker
         }
 
         /// <summary>
-        /// 获取threadHode的数据
+        /// 获取threshold的数据
         /// </summary>
-        /// <param name="data1List">存储Thread1Hode的数据</param>
-        /// <param name="data2List">存储Thread2Hode的数据</param>
-        /// <param name="data3List">存储Thread3Hode的数据</param>
+        /// <param name="data1List">存储Threshold1的数据</param>
+        /// <param name="data2List">存储Threshold2的数据</param>
+        /// <param name="data3List">存储Threshold3的数据</param>
         /// <param name="sheetName"></param>
         /// <returns></returns>
-        private bool GetThreadHodeData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
+        private bool GetThresholdData(ref List<string> data1List, ref List<string> data2List, ref List<string> data3List, string sheetName)
         {
             bool ret = true;
             _Worksheet adaptiveResultSheet = ExcelWorkbook.Sheets[sheetName];

@@ -38,13 +38,13 @@ namespace RadioFCCReportMaker
             pathInfo = conf;
             this.rowConf = rowConf;
 
-            this.WorTemplateFolder = conf.TemplatePath;
+            this.WordTemplateFolder = conf.TemplatePath;
             this.ExcelSource = conf.WorksheetPath;
 
             ret = OpenExcel(ExcelSource);
             if (ret == false) return ret;
 
-            ret = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");
+            ret = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");
             // Excel is already open here, so it is closed before returning even though no report
             // is produced.
             if (ret == false)
@@ -162,7 +162,7 @@ namespace RadioFCCReportMaker
                     }
                     else
                     {
-                        LogWarnig(ex.ToString());
+                        LogWarning(ex.ToString());
                         Thread.Sleep(i * 500);
                         continue;
                     }

@@ -56,7 +56,7 @@ namespace RadioFCCReportMaker
 
             pathInfo = conf;
             this.rowConf = rowConf;
-            WorTemplateFolder = conf.TemplatePath;
+            WordTemplateFolder = conf.TemplatePath;
             ExcelSource = conf.WorksheetPath;
 
             // Excel 파일 열기 (Temp 파일 사용)
@@ -65,7 +65,7 @@ namespace RadioFCCReportMaker
                 return rst;
 
             // HeaderFooter 열기
-            rst = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");
+            rst = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");
             // Excel is already open at this point, so it must be closed before returning.
             // Otherwise the temp workbook is left open.
             if (!rst)
@@ -169,7 +169,7 @@ namespace RadioFCCReportMaker
                         throw new InvalidOperationException("Updating Word font style.\n" + e.ToString());
                     }
 
-                    LogWarnig(e.ToString());
+                    LogWarning(e.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                 }
             }
@@ -1116,7 +1116,7 @@ namespace RadioFCCReportMaker
                         throw new InvalidOperationException("CopyExcelTable Operation Error.\nCopyExcelTable(Word.Range range, string sheetName, int rowStart, int rowEnd, string colStart, string colEnd, double cellWidth, bool drawTable)");
                     }
 
-                    LogWarnig(e.ToString());
+                    LogWarning(e.ToString());
                     System.Threading.Thread.Sleep(i * 500);
                 }
             }

@@ -46,7 +46,7 @@ namespace RadioFCCReportMaker
 			pathInfo		= conf;
 			this.rowConf	= rowConf;
 			
-			WorTemplateFolder = conf.TemplatePath;
+			WordTemplateFolder = conf.TemplatePath;
 			ExcelSource = conf.WorksheetPath;
 			ret = OpenExcel(ExcelSource);
 			if (!ret)
@@ -56,7 +56,7 @@ namespace RadioFCCReportMaker
 	
 			// The header/footer document is the base that every chapter is appended to. If Word
 			// fails to open, the Excel copy already opened is closed before returning.
-			ret = OpenWord(WorTemplateFolder + "\\HeaderFooter.doc");
+			ret = OpenWord(WordTemplateFolder + "\\HeaderFooter.doc");
 			if (!ret)
 			{
 				// The workbook is closed under the "Temp" suffixed name. This means OpenExcel is
@@ -195,7 +195,7 @@ namespace RadioFCCReportMaker
 					}
 					else
 					{
-						LogWarnig(ex.ToString());
+						LogWarning(ex.ToString());
 						Thread.Sleep(nCurr * 500);
 						nCurr++;
 						continue;
@@ -1039,7 +1039,7 @@ namespace RadioFCCReportMaker
 					}
 					else
 					{
-						LogWarnig(ex.ToString());
+						LogWarning(ex.ToString());
 						Thread.Sleep(nCurr * 500);
 						nCurr++;
 						continue;
@@ -1095,7 +1095,7 @@ namespace RadioFCCReportMaker
 					}
 					else
 					{
-						LogWarnig(ex.ToString());
+						LogWarning(ex.ToString());
 						Thread.Sleep(nCurr * 500);
 						nCurr++;
 						continue;
@@ -1150,7 +1150,7 @@ namespace RadioFCCReportMaker
 					}
 					else
 					{
-						LogWarnig(ex.ToString());
+						LogWarning(ex.ToString());
 						Thread.Sleep(nCurr * 500);
 						nCurr++;
 						continue;
@@ -1209,7 +1209,7 @@ namespace RadioFCCReportMaker
 					}
 					else
 					{
-						LogWarnig(ex.ToString());
+						LogWarning(ex.ToString());
 						Thread.Sleep(nCurr * 500);
 						nCurr++;
 						continue;
@@ -1294,7 +1294,7 @@ namespace RadioFCCReportMaker
 					}
 					else
 					{
-						LogWarnig(ex.ToString());
+						LogWarning(ex.ToString());
 						Thread.Sleep(nCurr * 500);
 						nCurr++;
 						continue;

@@ -22,7 +22,7 @@ namespace RadioFCCReportMaker
         protected Word._Document WordDoc;
 
         // folder of the Word templates, set by each report's MakeReport
-        protected string WorTemplateFolder;
+        protected string WordTemplateFolder;
 
         // main window
         private MainWindow mainWnd;
@@ -175,7 +175,7 @@ namespace RadioFCCReportMaker
 
             try
             {
-                string filePath = WorTemplateFolder + "\\" + templateName;
+                string filePath = WordTemplateFolder + "\\" + templateName;
                 LogTitle("Insert Template");
                 LogDebug(filePath);
 
@@ -503,9 +503,9 @@ namespace RadioFCCReportMaker
         //---------------------------------------
         // excel cell data to string
         //---------------------------------------
-        protected string GetCellString(Excel._Worksheet sheet, int Col, string Row )
+        protected string GetCellString(Excel._Worksheet sheet, int Row, string Col )
         {
-            Excel.Range Cell = sheet.Cells[Col, Row];
+            Excel.Range Cell = sheet.Cells[Row, Col];
             
             if (Cell.Value2 == null)
             {
@@ -533,9 +533,9 @@ namespace RadioFCCReportMaker
             }
         }
 
-        protected string GetCellString_UnderPoint2(Excel._Worksheet sheet, int Col, string Row)
+        protected string GetCellString_UnderPoint2(Excel._Worksheet sheet, int Row, string Col)
         {
-            Excel.Range Cell = sheet.Cells[Col, Row];
+            Excel.Range Cell = sheet.Cells[Row, Col];
 
             if (Cell.Value2 == null)
             {
@@ -555,9 +555,9 @@ namespace RadioFCCReportMaker
             }
         }
 
-        protected string GetCellIntTypeString(Excel._Worksheet sheet, int Col, string Row)
+        protected string GetCellIntTypeString(Excel._Worksheet sheet, int Row, string Col)
         {
-            Excel.Range Cell = sheet.Cells[Col, Row];
+            Excel.Range Cell = sheet.Cells[Row, Col];
 
             if (Cell.Value2 == null)
             {
@@ -577,9 +577,9 @@ namespace RadioFCCReportMaker
             }
         }
 
-        protected string GetCellString(Excel._Worksheet sheet, int Col, string Row, int subPoint)
+        protected string GetCellString(Excel._Worksheet sheet, int Row, string Col, int subPoint)
         {
-            Excel.Range Cell = sheet.Cells[Col, Row];
+            Excel.Range Cell = sheet.Cells[Row, Col];
 
             if (Cell.Value2 == null)
             {
@@ -611,9 +611,9 @@ namespace RadioFCCReportMaker
             }
         }
 
-        protected string GetCellFreq(Excel._Worksheet sheet, int Col, string Row, int subPoint)
+        protected string GetCellFreq(Excel._Worksheet sheet, int Row, string Col, int subPoint)
         {
-            Excel.Range Cell = sheet.Cells[Col, Row];
+            Excel.Range Cell = sheet.Cells[Row, Col];
 
             if (Cell.Value2 == null)
             {
@@ -651,9 +651,9 @@ namespace RadioFCCReportMaker
         //---------------------------------------
         // excel cell data to double
         //---------------------------------------
-        protected double GetCellData(Excel._Worksheet sheet, int Col, string Row)
+        protected double GetCellData(Excel._Worksheet sheet, int Row, string Col)
         {
-            Excel.Range Cell = sheet.Cells[Col, Row];
+            Excel.Range Cell = sheet.Cells[Row, Col];
             
             if (Cell.Value2 == null)
             {
@@ -727,7 +727,7 @@ namespace RadioFCCReportMaker
             LogToFile(msg);
         }
 
-        public void LogWarnig(string msg)
+        public void LogWarning(string msg)
         {
 
             Console.ForegroundColor = ConsoleColor.Yellow;
@@ -760,14 +760,14 @@ namespace RadioFCCReportMaker
 
         }
 
-        public static bool GetOptionValue(Excel._Worksheet worksheet, string optionButtionName)
+        public static bool GetOptionValue(Excel._Worksheet worksheet, string optionButtonName)
         {
             Excel.OLEObjects oleObjects = worksheet.OLEObjects();
             bool retValue = false;
             // Item throws if no OLE object has that name; a null Object yields false.
-            if (oleObjects.Item(optionButtionName).Object != null)
+            if (oleObjects.Item(optionButtonName).Object != null)
             {
-                retValue = oleObjects.Item(optionButtionName).Object.Value();
+                retValue = oleObjects.Item(optionButtonName).Object.Value();
             }
             return retValue;
         }
