@@ -75,7 +75,7 @@ namespace RadioFCCReportMaker
                     // Chart5.png. An existing file at that path is overwritten by Export.
                     exportPath = folderPath + "\\Chart" + (baseNum + i).ToString() + ".png";
 
-                    (chart as _Chart).Export(exportPath, "PNG", obj);
+                    chart.Export(exportPath, "PNG", obj);
                 }
             }
 

@@ -45,7 +45,7 @@ namespace RadioFCCReportMaker
             //Pasting charts
             for (int i = 1; i <= sheet.Shapes.Count; i++)
             {
-                Shape shape = (Shape)sheet.Shapes.Item(i);
+                Shape shape = sheet.Shapes.Item(i);
                 if (shape.Type == Microsoft.Office.Core.MsoShapeType.msoPicture)
                 {
                 }

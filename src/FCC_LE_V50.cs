@@ -119,7 +119,6 @@ namespace RadioFCCReportMaker
         public bool MakeReportBody()
         {
             bool r = true;
-            object missing = System.Reflection.Missing.Value;
 
             // Each option group must have at least one button set; otherwise template names could
             // come back empty and the report stops.

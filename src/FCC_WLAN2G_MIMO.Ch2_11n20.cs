@@ -32,7 +32,7 @@ namespace RadioFCCReportMaker
                     LastRows = i;
                     break;
                 }
-                else if ((double)(sheet.Cells[i, "J"].Value2 == null ? 0 : sheet.Cells[i, "J"].Value2) >= 20)
+                else if ((sheet.Cells[i, "J"].Value2 == null ? 0 : sheet.Cells[i, "J"].Value2) >= 20)
                 {
                     sheet.Rows[i + ":" + i].EntireRow.Hidden = true;
                     if (sheet.Cells[i + 1, "C"].Value == "Average") sheet.Rows[(i + 1) + ":" + (i + 1)].EntireRow.Hidden = true;
@@ -52,7 +52,7 @@ namespace RadioFCCReportMaker
                     LastRows = i;
                     break;
                 }
-                else if ((double)(sheet.Cells[i, "U"].Value2 == null ? 0 : sheet.Cells[i, "U"].Value2) >= 20)
+                else if ((sheet.Cells[i, "U"].Value2 == null ? 0 : sheet.Cells[i, "U"].Value2) >= 20)
                 {
                     sheet.Rows[i + ":" + i].EntireRow.Hidden = true;
                     if (sheet.Cells[i + 1, "N"].Value == "Average") sheet.Rows[(i + 1) + ":" + (i + 1)].EntireRow.Hidden = true;
@@ -75,7 +75,7 @@ namespace RadioFCCReportMaker
                     LastRows = i;
                     break;
                 }
-                else if ((double)(sheet.Cells[i, "AF"].Value2 == null ? 0 : sheet.Cells[i, "AF"].Value2) >= 20)
+                else if ((sheet.Cells[i, "AF"].Value2 == null ? 0 : sheet.Cells[i, "AF"].Value2) >= 20)
                 {
                     sheet.Rows[i + ":" + i].EntireRow.Hidden = true;
                     if (sheet.Cells[i + 1, "Y"].Value == "Average") sheet.Rows[(i + 1) + ":" + (i + 1)].EntireRow.Hidden = true;

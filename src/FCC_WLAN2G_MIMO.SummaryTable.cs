@@ -17,8 +17,7 @@ namespace RadioFCCReportMaker
         {
             Microsoft.Office.Interop.Excel._Worksheet sheet = this.ExcelWorkbook.Sheets[sheetName];
 
-            object paragraphRange = range;
-            WordDoc.Content.Paragraphs.Add(ref paragraphRange);
+            WordDoc.Content.Paragraphs.Add(range);
 
 
             var row2 = range.Next();

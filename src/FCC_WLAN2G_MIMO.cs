@@ -122,8 +122,6 @@ namespace RadioFCCReportMaker
         {
             bool result = true;
 
-            var valMissing = Missing.Value;
-
             // Certification of Standard
             result = CertiStandard();
             if (result == false)

@@ -26,7 +26,7 @@ namespace RadioFCCReportMaker
         private bool check11nHT40;
 
         public FCC_WLAN2G_SISO(MainWindow wnd)
-            : base((MainWindow)wnd)
+            : base(wnd)
         {
             mainWnd = wnd;
         }
@@ -183,7 +183,7 @@ namespace RadioFCCReportMaker
         private bool CertiStandard()
         {
             bool ret = true;
-            Worksheet WorkSheetBasicInfo = (Worksheet)ExcelWorkbook.Sheets["Basic Information"];
+            Worksheet WorkSheetBasicInfo = ExcelWorkbook.Sheets["Basic Information"];
             checkStandardFcc = GetOptionValue(WorkSheetBasicInfo, "obStandardFcc");
             checkStandardIc = GetOptionValue(WorkSheetBasicInfo, "obStandardIc");
             checkStandardFccIc = GetOptionValue(WorkSheetBasicInfo, "obStandardFccIc");

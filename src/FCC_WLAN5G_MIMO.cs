@@ -105,7 +105,6 @@ namespace RadioFCCReportMaker
 
         public bool MakeReportBody()
         {
-            object oMissing = System.Reflection.Missing.Value;
             bool rst = true;
 
 
@@ -1036,7 +1035,7 @@ namespace RadioFCCReportMaker
             {
                 // Reading .Value on an empty cell yields null, so an empty cell is skipped before
                 // GetType.
-                if (sheet.Cells[i, NotDetectedCol].Value != null && sheet.Cells[i, NotDetectedCol].Value.GetType() == typeof(string) && sheet.Cells[i, NotDetectedCol].Value == Convert.ToString("Not\nDetected"))
+                if (sheet.Cells[i, NotDetectedCol].Value != null && sheet.Cells[i, NotDetectedCol].Value.GetType() == typeof(string) && sheet.Cells[i, NotDetectedCol].Value == "Not\nDetected")
                 {
                     rst = i;
                     break;
@@ -1053,7 +1052,7 @@ namespace RadioFCCReportMaker
                     sheet.Rows[i.ToString() + ":" + i.ToString()].EntireRow.Hidden = true;
                     // Checks the row after a hidden row. At i = nEndRow - 1 this reads row
                     // nEndRow, which lies outside the scanned range.
-                    if (sheet.Cells[i + 1, DetectModeCol].Value == Convert.ToString("Average"))
+                    if (sheet.Cells[i + 1, DetectModeCol].Value == "Average")
                     {
                         sheet.Rows[(i + 1).ToString() + ":" + (i + 1).ToString()].EntireRow.Hidden = true;
                     }

@@ -39,7 +39,7 @@ namespace RadioFCCReportMaker
 
             if (ExcelWorkbook != null)
             {
-                ((Excel._Workbook)ExcelWorkbook).Close(false, Type.Missing, Type.Missing);
+                ExcelWorkbook.Close(false, Type.Missing, Type.Missing);
             }
 
 
@@ -137,12 +137,10 @@ namespace RadioFCCReportMaker
         {
             LogTitle("Saving Report Word");
 
-            string strTarget = targetWord;
-
-            LogDebug("Target Path: " + strTarget);
+            LogDebug("Target Path: " + targetWord);
 
             WordDoc.SaveAs(
-                strTarget,
+                targetWord,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing,
@@ -474,8 +472,6 @@ namespace RadioFCCReportMaker
 
         public void UpdateIndex(Word.TableOfContents toc)
         {
-            Object missing = Type.Missing;
-
             // The table of contents is updated before restyling so the new entries get the font,
             // and again afterwards so page numbers reflect any reflow from the font change.
             toc.Update();
