@@ -230,32 +230,32 @@ namespace RadioFCCReportMaker
 
         private string GetCoverTemplateName()
         {
-            string sCmbGrade = "";
+            string templateName = "";
 
             // If no standard is set, this returns an empty name. CertiStandard rejects that case
             // before any template is added.
             if (checkStandardFcc == true)
-                sCmbGrade = string.Format("Cover_FCC.doc");
+                templateName = string.Format("Cover_FCC.doc");
             else if (checkStandardIc == true)
-                sCmbGrade = string.Format("Cover_IC.doc");
+                templateName = string.Format("Cover_IC.doc");
             else if (checkStandardFccIc == true)
-                sCmbGrade = string.Format("Cover_FCC&IC.doc");
+                templateName = string.Format("Cover_FCC&IC.doc");
 
-            return sCmbGrade;
+            return templateName;
         }
 
         private string GetChapterTemplateName(int chapter)
         {
-            string sCmbGrade = "";
+            string templateName = "";
 
             if (checkStandardFcc == true)
-                sCmbGrade = string.Format("CH{0}_FCC.doc", chapter);
+                templateName = string.Format("CH{0}_FCC.doc", chapter);
             else if (checkStandardIc == true)
-                sCmbGrade = string.Format("CH{0}_IC.doc", chapter);
+                templateName = string.Format("CH{0}_IC.doc", chapter);
             else if (checkStandardFccIc == true)
-                sCmbGrade = string.Format("CH{0}_FCC&IC.doc", chapter);
+                templateName = string.Format("CH{0}_FCC&IC.doc", chapter);
 
-            return sCmbGrade;
+            return templateName;
         }
         private void CopyExcelTable(Word.Range range, string sheetName, int rowStart, int rowEnd, string colStart, string colEnd, double cellWidth, double cellHeight, bool drawTable)
         {

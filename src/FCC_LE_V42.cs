@@ -204,20 +204,20 @@ namespace RadioFCCReportMaker
         {
             bool ret = true;
             
-            Microsoft.Office.Interop.Excel._Worksheet cmw = ExcelWorkbook.Sheets["Basic Information"];
+            Microsoft.Office.Interop.Excel._Worksheet sheet = ExcelWorkbook.Sheets["Basic Information"];
 
-            checkStandardFcc = GetOptionValue(cmw, "obStandardFcc");
-            checkStandardIc = GetOptionValue(cmw, "obStandardIc");
-            checkStandardFccIc = GetOptionValue(cmw, "obStandardFccIc");
+            checkStandardFcc = GetOptionValue(sheet, "obStandardFcc");
+            checkStandardIc = GetOptionValue(sheet, "obStandardIc");
+            checkStandardFccIc = GetOptionValue(sheet, "obStandardFccIc");
 
-            checkApplicantTrue = GetOptionValue(cmw, "obApplicantTrue");
-            checkApplicantFalse = GetOptionValue(cmw, "obApplicantFalse");
+            checkApplicantTrue = GetOptionValue(sheet, "obApplicantTrue");
+            checkApplicantFalse = GetOptionValue(sheet, "obApplicantFalse");
 
-            checkModelTrue = GetOptionValue(cmw, "obModelTrue");
-            checkModelFalse = GetOptionValue(cmw, "obModelFalse");
+            checkModelTrue = GetOptionValue(sheet, "obModelTrue");
+            checkModelFalse = GetOptionValue(sheet, "obModelFalse");
 
-            checkAcSel = GetOptionValue(cmw, "obAcTrue");
-            checkAcUnsel = GetOptionValue(cmw, "obAcFalse");
+            checkAcSel = GetOptionValue(sheet, "obAcTrue");
+            checkAcUnsel = GetOptionValue(sheet, "obAcFalse");
 
             ret &= checkStandardFcc || checkStandardIc || checkStandardFccIc;
             ret &= checkApplicantTrue || checkApplicantFalse;

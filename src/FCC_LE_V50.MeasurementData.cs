@@ -71,10 +71,10 @@ namespace RadioFCCReportMaker
                 {
                     // ChartObjects is indexed with the shape's name, because pictures and other
                     // shapes count in Shapes but not in ChartObjects.
-                    ChartObject chartObje = sheet.ChartObjects(shape.Name) as ChartObject;
-                    chartObje.Select(System.Reflection.Missing.Value);
+                    ChartObject chartObject = sheet.ChartObjects(shape.Name) as ChartObject;
+                    chartObject.Select(System.Reflection.Missing.Value);
 
-                    Chart chart = chartObje.Chart;
+                    Chart chart = chartObject.Chart;
                     // File names use baseNum + i, so with baseNum 10 the third shape is saved as
                     // Chart13.png. Non-chart shapes still use up an index, which leaves gaps in
                     // the numbering. Callers that pass overlapping bases overwrite each other's

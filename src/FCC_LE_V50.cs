@@ -160,8 +160,8 @@ namespace RadioFCCReportMaker
             {
                 try
                 {
-                    Microsoft.Office.Interop.Word.Range doc = WordDoc.Content;
-                    doc.Font.Name = "Arial";
+                    Microsoft.Office.Interop.Word.Range content = WordDoc.Content;
+                    content.Font.Name = "Arial";
 
                     LogTitle("Updating Index paragraph Style.");
                     UpdateIndex(TOC);
@@ -186,11 +186,11 @@ namespace RadioFCCReportMaker
             }
             {
                 Microsoft.Office.Interop.Word.Range range;
-                object htmlFormat = WdCollapseDirection.wdCollapseStart;
+                object collapseStart = WdCollapseDirection.wdCollapseStart;
                 // Collapsing the first paragraph's range to its start puts the caret at the top of
                 // the document.
                 range = WordDoc.Paragraphs[1].Range;
-                range.Collapse(ref htmlFormat);
+                range.Collapse(ref collapseStart);
                 range.Select();
             }
 

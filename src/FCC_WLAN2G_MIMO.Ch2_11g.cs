@@ -41,26 +41,26 @@ namespace RadioFCCReportMaker
             wordRange = GetBookMarkRange("CH2_SPURIOUS_11g1", true);
             if (wordRange == null)
                 return false;
-            int ende = 94;
+            int endRow = 94;
 
             // Scans data rows 75 to 94. The row whose column B reads "Not\nDetected" ends the
-            // table, and ende keeps that row number; without one the table ends at row 94.
+            // table, and endRow keeps that row number; without one the table ends at row 94.
             for (int i = 75; i < 95; i++)
             {
                 dynamic value = sheet.Cells[i, "B"].Value;
 
                 if (value != null && (value.GetType() == typeof(string)) && (value == "Not\nDetected"))
                 {
-                    ende = i;
+                    endRow = i;
                     break;
                 }
 
                 // An empty column J counts as 0, so that row stays visible.
-                double max = sheet.Cells[i, "J"].Value2 == null ? 0 : sheet.Cells[i, "J"].Value2;
+                double level = sheet.Cells[i, "J"].Value2 == null ? 0 : sheet.Cells[i, "J"].Value2;
 
                 // Rows with a value of 20 or more in column J are hidden before the copy, so they
                 // do not appear in the report.
-                if (max >= 20)
+                if (level >= 20)
                 {
 
 
@@ -75,10 +75,10 @@ namespace RadioFCCReportMaker
             }
 
            // The end-marker row must show so the table closes with it.
-           sheet.Rows[ende.ToString() + ":" + ende.ToString(), Type.Missing].EntireRow.Hidden = false ;
+           sheet.Rows[endRow.ToString() + ":" + endRow.ToString(), Type.Missing].EntireRow.Hidden = false ;
 
-           // Copies from row 73 (the header) through ende. Hidden rows are left out.
-           CopyExcelTable(wordRange, sheet, 73, ende, "A", "J");
+           // Copies from row 73 (the header) through endRow. Hidden rows are left out.
+           CopyExcelTable(wordRange, sheet, 73, endRow, "A", "J");
             #endregion
             #region Spurious 11g 2
             LogDebug("Copy Table to Table CH2_SPURIOUS_11g2");
@@ -86,7 +86,7 @@ namespace RadioFCCReportMaker
             if (wordRange == null)
                 return false;
 
-            // Same scan for the second chain, using columns M, U and N. ende carries over from the
+            // Same scan for the second chain, using columns M, U and N. endRow carries over from the
             // block above until this loop finds its own marker. Rows the first chain hid are
             // shown again, since hiding works on entire sheet rows.
             sheet.Rows["75:94", Type.Missing].EntireRow.Hidden = false;
@@ -96,12 +96,12 @@ namespace RadioFCCReportMaker
 
                 if (value != null && value.GetType() == typeof(string) && value == "Not\nDetected")
                 {
-                    ende = i;
+                    endRow = i;
                     break;
                 }
-                double max = sheet.Cells[i, "U"].Value2 == null ? 0 : sheet.Cells[i, "U"].Value2;
+                double level = sheet.Cells[i, "U"].Value2 == null ? 0 : sheet.Cells[i, "U"].Value2;
 
-                if (max >= 20)
+                if (level >= 20)
                 {
 
 
@@ -113,9 +113,9 @@ namespace RadioFCCReportMaker
                 }
             }
 
-            sheet.Rows[ende.ToString() + ":" + ende.ToString(), Type.Missing].EntireRow.Hidden = false ;
+            sheet.Rows[endRow.ToString() + ":" + endRow.ToString(), Type.Missing].EntireRow.Hidden = false ;
 
-            CopyExcelTable(wordRange, sheet, 73, ende, "L", "U");
+            CopyExcelTable(wordRange, sheet, 73, endRow, "L", "U");
 
             #endregion
 
@@ -142,11 +142,11 @@ namespace RadioFCCReportMaker
                 dynamic value = sheet.Cells[i, "X"].Value;
                 if (value != null && (value.GetType() == typeof(string)) && (value == "Not\nDetected"))
                 {
-                    ende = i;
+                    endRow = i;
                     break;
                 }
-                double max = sheet.Cells[i, "AF"].Value2 == null ? 0 : sheet.Cells[i, "AF"].Value2;
-                if (max >= 20)
+                double level = sheet.Cells[i, "AF"].Value2 == null ? 0 : sheet.Cells[i, "AF"].Value2;
+                if (level >= 20)
                 {
                     sheet.Rows[i.ToString() + ":" + i.ToString(), Type.Missing].EntireRow.Hidden = true;
 
@@ -156,9 +156,9 @@ namespace RadioFCCReportMaker
                 }
             }
 
-            sheet.Rows[ende.ToString() + ":" + ende.ToString(), Type.Missing].EntireRow.Hidden = false ;
+            sheet.Rows[endRow.ToString() + ":" + endRow.ToString(), Type.Missing].EntireRow.Hidden = false ;
 
-            CopyExcelTable(wordRange, sheet, 73, ende, "W", "AF");
+            CopyExcelTable(wordRange, sheet, 73, endRow, "W", "AF");
             #endregion
             return true;
         }

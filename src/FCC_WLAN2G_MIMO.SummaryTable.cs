@@ -20,17 +20,17 @@ namespace RadioFCCReportMaker
             WordDoc.Content.Paragraphs.Add(range);
 
 
-            var row2 = range.Next();
-            row2.Paragraphs.SpaceAfter = 0;
-            var row3 = row2.Next();
-            row3.Paragraphs.SpaceAfter = 0;
+            var insertRange = range.Next();
+            insertRange.Paragraphs.SpaceAfter = 0;
+            var insertRange2 = insertRange.Next();
+            insertRange2.Paragraphs.SpaceAfter = 0;
             // Two empty paragraphs are added after the inserted one so the second table pasted at
-            // row3 has its own paragraph below the first table.
-            row3.InsertParagraphAfter();
+            // insertRange2 has its own paragraph below the first table.
+            insertRange2.InsertParagraphAfter();
 
-            var row4 = row3.Next();
-            row4.Paragraphs.SpaceAfter = 0;
-            row4.InsertParagraphAfter();
+            var insertRange3 = insertRange2.Next();
+            insertRange3.Paragraphs.SpaceAfter = 0;
+            insertRange3.InsertParagraphAfter();
 
             var tryTimes = 5;
             for (int i = 0; i < tryTimes; i++)
@@ -70,8 +70,8 @@ namespace RadioFCCReportMaker
                     sheet.Range[sheet.Cells[row2ndStart, colStart], sheet.Cells[row2ndEnd, colEnd]].
                         Copy(System.Reflection.Missing.Value);
 
-                    row3.Select();                    
-                    row3.Paste();
+                    insertRange2.Select();                    
+                    insertRange2.Paste();
                 }
                 catch (Exception x)
                 {

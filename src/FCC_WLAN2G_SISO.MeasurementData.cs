@@ -63,23 +63,23 @@ namespace RadioFCCReportMaker
             // Excel collections are 1-based, so the loop runs from 1 to Count inclusive.
             for (int p = 1; p <= sheet.Shapes.Count; p++)
             {
-                Microsoft.Office.Interop.Excel.Shape shape1 = sheet.Shapes.Item(p);
-                if (shape1.Type == MsoShapeType.msoPicture)
+                Microsoft.Office.Interop.Excel.Shape shape = sheet.Shapes.Item(p);
+                if (shape.Type == MsoShapeType.msoPicture)
                 {
 
                 }
-                else if (shape1.Type == MsoShapeType.msoChart)
+                else if (shape.Type == MsoShapeType.msoChart)
                 {
                     // Shapes and ChartObjects are indexed separately, so the chart object is
                     // taken by the shape's name; picture shapes count only in Shapes.
-                    Microsoft.Office.Interop.Excel.ChartObject chartObj = sheet.ChartObjects(shape1.Name) as Microsoft.Office.Interop.Excel.ChartObject;
+                    Microsoft.Office.Interop.Excel.ChartObject chartObj = sheet.ChartObjects(shape.Name) as Microsoft.Office.Interop.Excel.ChartObject;
                     chartObj.Select(Missing.Value);
-                    Microsoft.Office.Interop.Excel.Chart CurActiveChart1 = chartObj.Chart;
+                    Microsoft.Office.Interop.Excel.Chart chart = chartObj.Chart;
                     // The file number comes from the shape index, not a count of exported charts,
                     // so pictures leave gaps; with baseNum 10, a chart at shape 3 is written as
                     // Chart13.png.
                     picPath = folderPath + "\\Chart" + (baseNum + p).ToString() + ".png";
-                    CurActiveChart1.Export(picPath, "PNG", opt);
+                    chart.Export(picPath, "PNG", opt);
                 }
 
             }

@@ -147,8 +147,8 @@ namespace RadioFCCReportMaker
             {
                 try
                 {
-                    Microsoft.Office.Interop.Word.Range kor_textArea = WordDoc.Content;
-                    kor_textArea.Font.Name = "Arial";
+                    Microsoft.Office.Interop.Word.Range bodyRange = WordDoc.Content;
+                    bodyRange.Font.Name = "Arial";
 
                     LogTitle("Updating Index paragraph Style.");
                     UpdateIndex(toc);

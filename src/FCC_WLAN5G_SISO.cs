@@ -206,10 +206,10 @@ namespace RadioFCCReportMaker
 
 			// Moves the cursor to the very start of the document so the saved file opens at the
 			// top.
-			Word.Range objRange2 = WordDoc.Paragraphs[1].Range;
-			object objCol = Word.WdCollapseDirection.wdCollapseStart;
-			objRange2.Collapse(ref objCol);
-			objRange2.Select();
+			Word.Range startRange = WordDoc.Paragraphs[1].Range;
+			object collapseStart = Word.WdCollapseDirection.wdCollapseStart;
+			startRange.Collapse(ref collapseStart);
+			startRange.Select();
 
 			return ret;
 		}
@@ -223,18 +223,18 @@ namespace RadioFCCReportMaker
 		private bool CertiStandard()
 		{
 			bool ret = true;
-			Excel._Worksheet baiscInformation = ExcelWorkbook.Sheets["Basic Information"];
-			checkStandardFcc                  = GetOptionValue(baiscInformation, "obStandardFcc");
-			checkStandardIc                   = GetOptionValue(baiscInformation, "obStandardIc");
-			checkStandardFccIc                = GetOptionValue(baiscInformation, "obStandardFccIc");
-			checkApplicantTrue                = GetOptionValue(baiscInformation, "obApplicantTrue");
-			bool checkApplicantFalse          = GetOptionValue(baiscInformation, "obApplicantFalse");
-			checkModelTrue                    = GetOptionValue(baiscInformation, "obModelTrue");
-			bool checkModelFalse              = GetOptionValue(baiscInformation, "obModelFalse");
-			checkAcSel                        = GetOptionValue(baiscInformation, "obAcTrue");
-			bool checkAcUnsel                 = GetOptionValue(baiscInformation, "obAcFalse");
-			checkCarAudio                     = GetOptionValue(baiscInformation, "obOption1True");
-			bool checkCarAudioFalse           = GetOptionValue(baiscInformation, "obOption1False");
+			Excel._Worksheet basicInformation = ExcelWorkbook.Sheets["Basic Information"];
+			checkStandardFcc                  = GetOptionValue(basicInformation, "obStandardFcc");
+			checkStandardIc                   = GetOptionValue(basicInformation, "obStandardIc");
+			checkStandardFccIc                = GetOptionValue(basicInformation, "obStandardFccIc");
+			checkApplicantTrue                = GetOptionValue(basicInformation, "obApplicantTrue");
+			bool checkApplicantFalse          = GetOptionValue(basicInformation, "obApplicantFalse");
+			checkModelTrue                    = GetOptionValue(basicInformation, "obModelTrue");
+			bool checkModelFalse              = GetOptionValue(basicInformation, "obModelFalse");
+			checkAcSel                        = GetOptionValue(basicInformation, "obAcTrue");
+			bool checkAcUnsel                 = GetOptionValue(basicInformation, "obAcFalse");
+			checkCarAudio                     = GetOptionValue(basicInformation, "obOption1True");
+			bool checkCarAudioFalse           = GetOptionValue(basicInformation, "obOption1False");
 
 			ret &= checkStandardFcc || checkStandardIc || checkStandardFccIc;
 			ret &= checkApplicantTrue || checkApplicantFalse;
