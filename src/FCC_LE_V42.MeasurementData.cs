@@ -65,7 +65,7 @@ namespace RadioFCCReportMaker
         }
 
         private bool GetObserveTime(ref string usTime, string sheetName)
-        {//FCC_LE_V42
+        {
             Worksheet baseWorksheet = ExcelWorkbook.Sheets[sheetName];
             double tempValue = GetCellData(baseWorksheet, 74, "AA");
             // A value of -9999 is treated as "no reading", so usTime is left unchanged and false
@@ -88,7 +88,7 @@ namespace RadioFCCReportMaker
         /// all four values are still added.
         /// </summary>
         private bool GetAdaptivityRes(ref List<string> valueList, string sheetName)
-        {//FCC_LE_V42
+        {
             bool flag = true;
             Worksheet baseWorksheet = ExcelWorkbook.Sheets[sheetName];
             valueList.Clear();

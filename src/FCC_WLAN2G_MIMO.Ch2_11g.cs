@@ -1,11 +1,9 @@
 using System;
-using System ;
 using Microsoft.Office.Interop.Excel ;
 using Excel =  Microsoft.Office.Interop.Excel ;
 using System.Windows; 
 using System.Reflection;
 using Word = Microsoft.Office.Interop.Word;
-using Microsoft.Office.Interop.Excel;
  
 
 

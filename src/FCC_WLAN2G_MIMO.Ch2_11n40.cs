@@ -24,9 +24,7 @@ namespace RadioFCCReportMaker
             Microsoft.Office.Interop.Word.Range r = this.GetBookMarkRange("CH2_EDGE_11n40", true);
             if (r == null)
                 return false;
-            {
-                r.InsertFile(SourceFile, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
-            }
+            r.InsertFile(SourceFile, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
             r = this.GetBookMarkRange("CH2_EDGE_11n40_DATARATE", true);
             if (r == null)
                 return false;

@@ -276,7 +276,7 @@ namespace RadioFCCReportMaker
             paragraphs.Add(range); //'문단' 개체에 변수 '본문1'에 추가
                                    // second paragraph end with [ Curoser ]
 
-            Word.Range insertRange = range.Next(); ;
+            Word.Range insertRange = range.Next();
             // The three ranges after the insertion point get zero space after, and two new
             // paragraphs are added. The second Excel block is pasted into insertRange2, below the
             // first table.

@@ -602,9 +602,7 @@ namespace RadioFCCReportMaker
                 return (string)Cell.Value2;
             }
 
-            {
-                return string.Format("{0:# ##0.0000}", (float)Cell.Value2);
-            }
+            return string.Format("{0:# ##0.0000}", (float)Cell.Value2);
         }
 
         protected string GetCellFreq(Excel._Worksheet sheet, int Row, string Col, int subPoint)
