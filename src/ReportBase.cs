@@ -49,11 +49,11 @@ namespace RadioFCCReportMaker
                 ExcelApp.Quit();
             }
 
-            ReleaseExcelObject(ExcelApp);
+            ReleaseComObject(ExcelApp);
 
             //-- Close Word
             ((Word._Application)WordApp).Quit(false);
-            ReleaseExcelObject(WordApp);
+            ReleaseComObject(WordApp);
         }
 
 
@@ -799,7 +799,7 @@ namespace RadioFCCReportMaker
             return isChecked;
         }
 
-        private static void ReleaseExcelObject(object obj)
+        private static void ReleaseComObject(object obj)
         {
             try
             {
